@@ -59,7 +59,7 @@ public struct RaycastHit2D {
 }
 
 public static class Physics2D {
-    internal static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
+    static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
     static List<BoxCollider2D> Colliders(IEnumerable<GameObject> objects) =>
         objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
