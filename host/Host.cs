@@ -63,11 +63,12 @@ public static class Host {
     {
         Quaternion q = o.transform.rotation;
         SpriteRenderer sprite = o.GetComponent<SpriteRenderer>();
-        WeaponScript held = o.transform.GetComponentInChildren<WeaponScript>();
+        EnemyScript enemy = o.GetComponent<EnemyScript>();
+        WeaponScript held = o.GetComponent<PlayerScript>() ? o.transform.GetComponentInChildren<WeaponScript>() : null;
         return FormattableString.Invariant($"  {o.name} [{o.tag}] at {o.transform.position} angle {(2 * Mathf.Atan2(q.z, q.w) * Mathf.Rad2Deg + 720) % 360:F0}")
             + (sprite ? $" sprite {sprite.sprite.name} on {sprite.sortingLayerName}" : "")
             + (o.GetComponent<PlayerScript>() ? $" holding {(held ? held.gameObject.name : "nothing")} walking {o.transform.GetComponentInChildren<Animator>().GetBool("walking")}" : "")
-            + (o.GetComponent<EnemyScript>() ? $" hp {o.GetComponent<EnemyScript>().hp}" : "") + "\n";
+            + (enemy ? $" hp {enemy.hp}" : "") + "\n";
     }
 
     static void BuildLevel()
