@@ -11,7 +11,7 @@ public class BloodGenerator : MonoBehaviour {
 
         int cantIteration = Random.Range(15, 25);
 
-        for (int i=0; i<10; i++)
+        for (int i=0; i<cantIteration; i++)
         {
             // Each splat is a new root object with its own SpriteRenderer on the "items" sorting
             // layer.

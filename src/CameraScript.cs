@@ -19,7 +19,7 @@ public class CameraScript : MonoBehaviour {
         {
             if(Vector2.Distance(player.transform.position, transform.position) < 5)
             {
-                transform.position += (Camera.main.ScreenToWorldPoint(Input.mousePosition) - player.transform.position).normalized * 5;
+                transform.position += (Vector3)((Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition) - player.transform.position)).normalized * 5;
             }
             
 

@@ -11,6 +11,7 @@ public class PlayerScript : MonoBehaviour {
     
     private Rigidbody2D _rb2D;
     private Animator _animator;
+    private DoorScript _door;
 
     private Vector2 moveVec;
     private Quaternion rotateVec;
@@ -43,7 +44,10 @@ public class PlayerScript : MonoBehaviour {
         if(Input.GetKeyDown(KeyCode.E))
         {
             TryPickWeapon();
-
+            if (_door)
+            {
+                _door.OpenCloseDoor();
+            }
         }
 
         if (_hp <= 0)
@@ -75,6 +79,7 @@ public class PlayerScript : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate () {
 
+        _door = null;
         _rb2D.velocity = Vector3.zero;
         _rb2D.angularVelocity = 0.0f;
 
@@ -151,6 +156,7 @@ public class PlayerScript : MonoBehaviour {
 	/// without colliding with it.
 	/// </summary>
 	void equipWeapon(GameObject weapon){
+		dropWeapon();
 		_weapon = weapon;
         _weapon.GetComponent<SpriteRenderer>().sprite = _weapon.GetComponent<WeaponScript>().toBodySprite;
         _weapon.transform.position = transform.GetChild(3).position;
@@ -166,9 +172,9 @@ public class PlayerScript : MonoBehaviour {
     void OnCollisionStay2D(Collision2D col)
     {
         // Doors toggle only on the frame E is pressed while touching a door tile.
-        if(Input.GetKeyDown(KeyCode.E) && col.gameObject.tag == "door_tile")
+        if(col.gameObject.tag == "door_tile")
         {
-            col.collider.gameObject.GetComponent<DoorScript>().OpenCloseDoor();
+            _door = col.collider.gameObject.GetComponent<DoorScript>();
         }
     }
 

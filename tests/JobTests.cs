@@ -23,12 +23,6 @@ public class JobTests {
     {
         Assert.NotNull(Level());
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-    }
-
-    [Fact]
-    public void TheLevelSetsItsCursor()
-    {
-        Level();
         Assert.Same(Find("GameManager").GetComponent<GameManager>().cursor, Cursor.current);
     }
 
@@ -49,8 +43,8 @@ public class JobTests {
     [Fact]
     public void TheCameraPeeksWithLeftControlThenFollows()
     {
-        Transform player = Level("10 S", "@800,300 LeftControl"), camera = Find("Main Camera");
-        Assert.True(camera.position.x > player.position.x + 2);
+        Transform player = Level("10 S", "", "@800,300 LeftControl"), camera = Find("Main Camera");
+        Near(player.position + new Vector3(5, 0, -10), camera.position);
         Host.Run("");
         Near(player.position + new Vector3(0, 0, -10), camera.position);
     }
@@ -71,10 +65,10 @@ public class JobTests {
     [Fact]
     public void Mouse1ThrowsTheWeapon()
     {
-        Transform player = Level("Mouse1", "20 D", "E", "@800,300 Mouse1"), gun = Find("Gun");
+        Transform player = Level("Mouse1", "20 A", "E", "40 D", "E", "@800,300 Mouse1"), gun = Find("Gun");
         Rigidbody2D body = gun.GetComponent<Rigidbody2D>();
         Assert.EndsWith("sprite Gun on items", Line("Gun"));
-        Assert.True(gun.parent == null && gun.GetComponent<BoxCollider2D>().enabled && !body.isKinematic);
+        Assert.True(gun.parent == null && Find("Knife").parent == null && gun.GetComponent<BoxCollider2D>().enabled && !body.isKinematic);
         Host.Run("5");
         Assert.True(gun.position.x > player.position.x + 2);
         Assert.InRange(body.velocity.x, 1, 50);
@@ -161,7 +155,7 @@ public class JobTests {
         Host.Run("2");
         Assert.Null(Find("Enemy"));
         Vector3 centre = Find("DeadEnemy").position + new Vector3(0.5f, -0.5f, 0);
-        Assert.Equal(10, Engine.objects.Count(o => o.GetComponent<SpriteRenderer>()?.sortingLayerName == "items" && (o.transform.position - centre).magnitude < 0.91f));
+        Assert.InRange(Engine.objects.Count(o => o.GetComponent<SpriteRenderer>()?.sortingLayerName == "items" && (o.transform.position - centre).magnitude < 0.91f), 15, 24);
     }
 
     [Fact]

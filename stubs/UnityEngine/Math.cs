@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine;
 
+#pragma warning disable CS0660, CS0661
+
 public struct Vector2 {
     public float x, y;
 
@@ -20,8 +22,6 @@ public struct Vector2 {
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public override bool Equals(object other) => other is Vector2 v && v == this;
-    public override int GetHashCode() => (x, y).GetHashCode();
     public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
 }
 
