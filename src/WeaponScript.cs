@@ -35,7 +35,7 @@ public class WeaponScript : MonoBehaviour {
         
         if (!meleeWeapon)
         {
-            GameObject bulletInstance = (GameObject)Instantiate(bullet, transform.position, Quaternion.identity);
+            GameObject bulletInstance = Instantiate(bullet, transform.position, Quaternion.identity);
             // Bullets are pushed along -up because the holder's sprite faces its own down
             // direction.
             bulletInstance.GetComponent<Rigidbody2D>().AddForce(-transform.up * bulletSpeed);
@@ -46,7 +46,7 @@ public class WeaponScript : MonoBehaviour {
             print(transform.position + new Vector3(0, 5, 0));
             // Melee spawns a short-lived hitbox half a unit in front, rotated -90 degrees, flagged
             // to expire after timeLive.
-            GameObject bulletInstance = (GameObject)Instantiate(bullet, transform.position + transform.up * -0.5f,
+            GameObject bulletInstance = Instantiate(bullet, transform.position + transform.up * -0.5f,
                 transform.rotation * Quaternion.Euler (0f,0f,-90f));
             bulletInstance.GetComponent<BulletScript>().meleeShoot = true;
         }
@@ -63,10 +63,10 @@ public class WeaponScript : MonoBehaviour {
     {
         if (!meleeWeapon)
         {
-            GameObject bulletInstance = (GameObject)Instantiate(bullet, transform.position, Quaternion.identity);
+            GameObject bulletInstance = Instantiate(bullet, transform.position, Quaternion.identity);
             bulletInstance.GetComponent<Rigidbody2D>().AddForce(-transform.up * bulletSpeed);
 
-            bulletInstance.gameObject.tag = "enemy_bullet";
+            bulletInstance.tag = "enemy_bullet";
         }
         _audio.Play();
     }

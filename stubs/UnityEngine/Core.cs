@@ -49,7 +49,6 @@ public class GameObject : Object {
         Engine.objects.Add(this);
     }
 
-    public GameObject gameObject => this;
     public bool activeInHierarchy => active && (transform.parent?.gameObject.activeInHierarchy ?? true);
 
     // An inactive object, a prefab, gets no frames or physics.
