@@ -96,8 +96,8 @@ public class EnemyScript : MonoBehaviour {
     /// </summary>
     bool moveToTarget(Vector3 target)
     {
-        Vector3 MDirection = (target - transform.position).normalized;
-        _rb2d.MovePosition(transform.position + MDirection * patrolSpeed * Time.deltaTime);
+        Vector3 moveDirection = (target - transform.position).normalized;
+        _rb2d.MovePosition(transform.position + moveDirection * patrolSpeed * Time.deltaTime);
 
         if (Vector2.Distance(transform.position, target) <= 0.5f)
         {
