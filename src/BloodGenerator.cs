@@ -9,25 +9,25 @@ public class BloodGenerator : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        int cantIteration = Random.Range(15, 25);
+        int splatCount = Random.Range(15, 25);
 
-        for (int i=0; i<cantIteration; i++)
+        for (int i=0; i<splatCount; i++)
         {
             // Each splat is a new root object with its own SpriteRenderer on the "items" sorting
             // layer.
-            GameObject renderer = new GameObject();
-            renderer.AddComponent<SpriteRenderer>();
+            GameObject splat = new GameObject();
+            splat.AddComponent<SpriteRenderer>();
 
-            renderer.GetComponent<SpriteRenderer>().sprite = bloodTextures[Random.Range(0, bloodTextures.Length)];
+            splat.GetComponent<SpriteRenderer>().sprite = bloodTextures[Random.Range(0, bloodTextures.Length)];
             // Centre is offset by (+0.5, -0.5) from this object, then jittered within a 0.9-unit
             // radius.
-            Vector2 add = new Vector2(transform.position.x + 0.5f, transform.position.y - 0.5f) + Random.insideUnitCircle * 0.9f;
-            print(add);
+            Vector2 position = new Vector2(transform.position.x + 0.5f, transform.position.y - 0.5f) + Random.insideUnitCircle * 0.9f;
+            print(position);
 
-            renderer.transform.position = new Vector3(add.x, add.y, 0);
-            renderer.transform.rotation = new Quaternion(0, 0, Random.rotation.z , 1);
+            splat.transform.position = new Vector3(position.x, position.y, 0);
+            splat.transform.rotation = new Quaternion(0, 0, Random.rotation.z , 1);
 
-            renderer.GetComponent<SpriteRenderer>().sortingLayerName = "items";
+            splat.GetComponent<SpriteRenderer>().sortingLayerName = "items";
         }
     }
 }
